@@ -15,9 +15,9 @@ namespace IPTV
 
             // Must come before the Resolve below, which needs this IConfiguracaoBase mapping in
             // the container.
-            BaseApp.IoC.RegisterType<IConfiguracaoBase>(new ConfiguracaoBase());
+            Base.BaseApp.IoC.RegisterType<IConfiguracaoBase>(new ConfiguracaoBase());
 
-            _configuracaoBase = BaseApp.IoC.Resolve<IConfiguracaoBase>();
+            _configuracaoBase = Base.BaseApp.IoC.Resolve<IConfiguracaoBase>();
 
             // Types are registered first, then Init, then Sincronizar, all within the constructor.
             _configuracaoBase.RegisterTypes();

@@ -68,7 +68,7 @@ namespace Aplicativo.IPTV.Tradutor
 
         public string PesquisarCanais
         {
-            get { return _pt ? "Pesquisar canais" : "Search placements"; }
+            get { return _pt ? "Pesquisar canais" : "Search channels"; }
         }
 
         public string RemoverAnuncios
@@ -129,6 +129,66 @@ namespace Aplicativo.IPTV.Tradutor
         public string URLInvalida
         {
             get { return _pt ? "A URL não é válida, tente novamente." : "The URL is not valid, please try again."; }
+        }
+
+        public string Nome
+        {
+            get { return _pt ? "Nome" : "Name"; }
+        }
+
+        public string Email
+        {
+            get { return _pt ? "E-mail" : "E-mail"; }
+        }
+
+        public string Senha
+        {
+            get { return _pt ? "Senha" : "Password"; }
+        }
+
+        public string Entrar
+        {
+            get { return _pt ? "Entrar" : "Log in"; }
+        }
+
+        public string Cadastrar
+        {
+            get { return _pt ? "Cadastrar" : "Sign up"; }
+        }
+
+        public string EsqueciSenha
+        {
+            get { return _pt ? "Esqueci minha senha" : "Forgot my password"; }
+        }
+
+        public string Enviar
+        {
+            get { return _pt ? "Enviar" : "Send"; }
+        }
+
+        public string PreenchaOsCampos
+        {
+            get { return _pt ? "Preencha todos os campos." : "Please fill in every field."; }
+        }
+
+        public string LoginInvalido
+        {
+            get { return _pt ? "E-mail ou senha inválidos." : "Invalid e-mail or password."; }
+        }
+
+        public string EmailJaCadastrado
+        {
+            get { return _pt ? "Não foi possível cadastrar: o e-mail já está em uso." : "Could not sign up: the e-mail is already in use."; }
+        }
+
+        public string EmailEnviado
+        {
+            get { return _pt ? "Enviamos as instruções para o seu e-mail." : "We have sent the instructions to your e-mail."; }
+        }
+
+        public string EmailNaoEncontrado
+        {
+            get { return _pt ? "E-mail não encontrado." : "E-mail not found."; }
         }
 
 

@@ -9,6 +9,10 @@ namespace Aplicativo.IPTV.View
 {
     public partial class MainPage : KeyboardPage
     {
+        private MainPage page;
+        private SearchBar searchBar;
+        private CollectionView collectionView;
+
         [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent()
         {
@@ -142,7 +146,7 @@ namespace Aplicativo.IPTV.View
 
             #region PopupUrl
             var urlOverlay = new ContentView();
-            urlOverlay.SetValue(Layout.PaddingProperty, new Thickness(20, 80, 20, 80));
+            urlOverlay.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(20, 80, 20, 80));
             urlOverlay.SetValue(AbsoluteLayout.LayoutBoundsProperty, new Rectangle(0, 0, 1, 1));
             urlOverlay.SetValue(AbsoluteLayout.LayoutFlagsProperty, AbsoluteLayoutFlags.All);
             urlOverlay.SetValue(VisualElement.BackgroundColorProperty, Color.Transparent);

@@ -1,5 +1,4 @@
 using IPTV.Componente;
-using Aplicativo.IPTV.Modelo;
 using Aplicativo.IPTV.Tradutor;
 using Base;
 using Base.Renderer;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Aplicativo.IPTV.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainPage : KeyboardPage
     {
 

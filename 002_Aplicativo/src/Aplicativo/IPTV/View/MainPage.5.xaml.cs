@@ -7,11 +7,6 @@ namespace Aplicativo.IPTV.View
 {
     public partial class MainPage : KeyboardPage
 	{
-		public MainPage ()
-		{
-			InitializeComponent ();
-		}
-
 		/// <summary>
 		/// Page-level resources win over application resources; when the page lacks the key, the
 		/// application dictionary indexer is used, which throws if the key is absent there too.

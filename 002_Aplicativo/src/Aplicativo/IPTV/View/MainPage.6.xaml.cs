@@ -1,5 +1,4 @@
 using Base.Behaviors;
-using Base.Controller;
 using Base.Services;
 using System;
 using Xamarin.Forms;
@@ -7,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Aplicativo.IPTV.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainPage : Base.Renderer.KeyboardPage
     {
         /// <summary>
@@ -31,7 +29,13 @@ namespace Aplicativo.IPTV.View
             return Application.Current.Resources[chave];
         }
 
-        private DataTemplate CriarTemplateGrupo()
+        private object CarregarCategoriaTemplate() => CriarTemplateGrupo().CreateContent();
+
+        private object CarregarContinueAssistindoTemplate() => CriarTemplateGrupo(false).CreateContent();
+
+        private DataTemplate CriarTemplateItem() => new DataTemplate(LoadVideoItemTemplate);
+
+        private DataTemplate CriarTemplateGrupo(bool mostrarId = true)
         {
             // The factory runs for every card created, so each card gets its own controls,
             // bindings and scroll behaviour.
@@ -66,12 +70,15 @@ namespace Aplicativo.IPTV.View
                 };
 
                 // The title reads "Id - Titulo"; a group with Id 3 and title "News" shows "3 -
-                // News".
+                // News". The continue-watching row shows its title alone.
                 var textoFormatado = new FormattedString();
                 var spanId = new Span();
                 spanId.SetBinding(Span.TextProperty, "Id");
-                textoFormatado.Spans.Add(spanId);
-                textoFormatado.Spans.Add(new Span { Text = " - " });
+                if (mostrarId)
+                {
+                    textoFormatado.Spans.Add(spanId);
+                    textoFormatado.Spans.Add(new Span { Text = " - " });
+                }
                 var spanTitulo = new Span();
                 spanTitulo.SetBinding(Span.TextProperty, "Titulo");
                 textoFormatado.Spans.Add(spanTitulo);

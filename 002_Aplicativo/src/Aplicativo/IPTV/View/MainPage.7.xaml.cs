@@ -11,6 +11,8 @@ namespace Aplicativo.IPTV.View
 		{
 			internal sealed partial class ItemTemplateLoader
 			{
+				private object[] parentValues = new object[0];
+
 				/// <summary>
 				/// Builds one tile: a Frame holding a 2-row grid (thumbnail over title). Called
 				/// once per item, so every tile gets fresh views, triggers and a name scope of its

@@ -40,11 +40,11 @@ namespace Aplicativo.IPTV.View
 					{
 						case KeyCommand.Down:
 							LimparSelecao();
-							ScrollToPrincipal(true);
+							ScrollToPrincipal(false);
 							break;
 						case KeyCommand.Up:
 							LimparSelecao();
-							ScrollToPrincipal(false);
+							ScrollToPrincipal(true);
 							break;
 						case KeyCommand.Right:
 							ScrollToInterno(false);
@@ -95,14 +95,14 @@ namespace Aplicativo.IPTV.View
 		{
 			int posicao = MainViewModel.Posicao;
 
-			// The view model's Posicao is shared by both keys, so Down passes up=true and
-			// decrements it, moving selection toward index 0.
+			// The view model's Posicao is shared by both keys: Up passes up=true and decrements
+			// it, moving selection toward index 0; Down increments it.
 			if (up)
 				posicao--;
 			else
 				posicao++;
 
-			// Clamped to 0..Count-1, so with 5 groups, Down at 0 stays 0 and Up at 4 stays 4.
+			// Clamped to 0..Count-1, so with 5 groups, Up at 0 stays 0 and Down at 4 stays 4.
 			if (posicao <= 0)
 				posicao = 0;
 

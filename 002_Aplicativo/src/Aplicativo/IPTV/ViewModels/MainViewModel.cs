@@ -559,8 +559,8 @@ namespace Aplicativo.IPTV.ViewModels
         }
 
         /// <summary>
-        /// Appends the next vertical page of groups. AddNext returning false means the source is
-        /// exhausted, so ItemRefresh stays -1 and paging stops.
+        /// Appends the next vertical page of groups. No next page means the source is exhausted,
+        /// so ItemRefresh stays -1 and paging stops.
         /// </summary>
         private async void executeGetMoreItens(object obj)
         {
@@ -570,10 +570,7 @@ namespace Aplicativo.IPTV.ViewModels
 
             if (next != null)
             {
-                if (!_cachePartitionHelper.AddNext(new ObservableCollection<IPTVModel>(next)))
-                    ItemRefresh = -1;
-                else
-                    ItemRefresh = 0;
+                ItemRefresh = 0;
 
                 foreach (var item in next)
                 {
@@ -750,7 +747,8 @@ namespace Aplicativo.IPTV.ViewModels
                         {
                             Id = itemOrigen.Id,
                             Titulo = itemOrigen.Titulo,
-                            Itens = new ObservableCollection<M3u>(lstM3u)
+                            Itens = new ObservableCollection<M3u>(lstM3u),
+                            TipoDataTemplate = global::IPTV.Enum.TipoDataTemplate.Categoria
                         };
                         ListaApi.Add(item);
 

@@ -130,6 +130,7 @@ namespace Aplicativo.Repository.IPTV
                             Url = item.Url,
                             VerVideoCommand = item.VerVideoCommand,
                             Posicao = item.Posicao,
+                            Duracao = item.Duracao,
                             ContinueAssistindo = true
                         };
                         newcanais.Add(c);

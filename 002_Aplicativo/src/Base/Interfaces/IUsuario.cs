@@ -1,0 +1,7 @@
+namespace Base.Interfaces
+{
+    public interface IUsuario
+    {
+        int Codigo { get; set; }
+    }
+}
