@@ -790,12 +790,15 @@ namespace Aplicativo.IPTV.ViewModels
         /// </summary>
         private async void SalvarListaSql()
         {
+            // Each group's channels are taken now, before the paging replaces its Itens with the
+            // first page alone.
+            var lista = ListaApi.Select(a => new IPTVModel { Id = a.Id, Titulo = a.Titulo, Itens = new ObservableCollection<M3u>(a.Itens) }).ToList();
             await Task.Run(async () =>
             {
                 try
                 {
                     _iptvRepository.DeleteAll();
-                    foreach (var item in ListaApi)
+                    foreach (var item in lista)
                     {
                         if (!AtualizarListaSqlite)
                             return;

@@ -1,0 +1,103 @@
+// Stand-in for Android's main thread: one thread that runs what is posted to it, in order, so
+// BeginInvokeOnMainThread and the awaits of code started on it come back to it.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+
+namespace Plataforma
+{
+    public class LacoPrincipal : SynchronizationContext
+    {
+        private readonly BlockingCollection<(SendOrPostCallback acao, object estado)> _fila = new();
+        private readonly Thread _thread;
+        private volatile bool _executando;
+        private int _operacoes;
+
+        public LacoPrincipal()
+        {
+            _thread = new Thread(Rodar) { IsBackground = true, Name = "main" };
+            _thread.Start();
+        }
+
+        public bool NaThreadPrincipal => Thread.CurrentThread == _thread;
+
+        private void Rodar()
+        {
+            SetSynchronizationContext(this);
+            foreach (var (acao, estado) in _fila.GetConsumingEnumerable())
+            {
+                _executando = true;
+                try
+                {
+                    acao(estado);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(e);
+                }
+                _executando = false;
+            }
+        }
+
+        public override void Post(SendOrPostCallback d, object state) => _fila.Add((d, state));
+
+        public override void Send(SendOrPostCallback d, object state) => Executar(() => { d(state); return 0; });
+
+        public override SynchronizationContext CreateCopy() => this;
+
+        // Async void methods started here count as operations until they end.
+        public override void OperationStarted() => Interlocked.Increment(ref _operacoes);
+
+        public override void OperationCompleted() => Interlocked.Decrement(ref _operacoes);
+
+        /// <summary>
+        /// Runs the function on the main thread and waits for its result.
+        /// </summary>
+        public T Executar<T>(Func<T> funcao)
+        {
+            if (NaThreadPrincipal)
+                return funcao();
+
+            T resultado = default;
+            Exception erro = null;
+            using var feito = new ManualResetEventSlim();
+            Post(_ =>
+            {
+                try { resultado = funcao(); }
+                catch (Exception e) { erro = e; }
+                finally { feito.Set(); }
+            }, null);
+            feito.Wait();
+            if (erro != null)
+                throw erro;
+            return resultado;
+        }
+
+        public void Executar(Action acao) => Executar(() => { acao(); return 0; });
+
+        /// <summary>
+        /// Waits until the main thread is idle and no operation has started or ended for a
+        /// while (long-lived ones, such as a player's loop, do not hold it up).
+        /// </summary>
+        public void Esperar(int maximoMs = 15000)
+        {
+            var relogio = Stopwatch.StartNew();
+            var operacoes = _operacoes;
+            var mudanca = relogio.ElapsedMilliseconds;
+            while (relogio.ElapsedMilliseconds < maximoMs)
+            {
+                Thread.Sleep(50);
+                if (_operacoes != operacoes)
+                {
+                    operacoes = _operacoes;
+                    mudanca = relogio.ElapsedMilliseconds;
+                    continue;
+                }
+                var quieto = relogio.ElapsedMilliseconds - mudanca;
+                if (_fila.Count == 0 && !_executando && (operacoes == 0 && quieto > 150 || quieto > 1000))
+                    return;
+            }
+        }
+    }
+}
