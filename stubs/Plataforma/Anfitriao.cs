@@ -56,14 +56,35 @@ namespace Plataforma
             App = Laco.Executar(() =>
             {
                 var app = new IPTV.App();
-                app.DescendantAdded += (s, e) =>
+                Mostrar(app.MainPage);
+                app.PropertyChanged += (s, e) =>
                 {
-                    if (e.Element is VideoPlayer player)
-                        new RenderizadorVideo(player);
+                    if (e.PropertyName == nameof(Application.MainPage))
+                        Mostrar(app.MainPage);
                 };
                 return (Application)app;
             });
             Laco.Esperar();
+        }
+
+        /// <summary>
+        /// What a renderer does for each element shown: the element learns it has a platform
+        /// (pages hold their alerts until then), and a VideoPlayer gets its player.
+        /// </summary>
+        private static void Mostrar(Page pagina)
+        {
+            Renderizar(pagina);
+            foreach (var elemento in pagina.Descendants())
+                Renderizar(elemento);
+            pagina.DescendantAdded += (s, e) => Renderizar(e.Element);
+        }
+
+        private static void Renderizar(Element elemento)
+        {
+            if (elemento is VisualElement visual)
+                visual.IsPlatformEnabled = true;
+            if (elemento is VideoPlayer player)
+                new RenderizadorVideo(player);
         }
 
         public static Page PaginaAtual => App.MainPage is NavigationPage navegacao ? navegacao.CurrentPage : App.MainPage;
