@@ -59,7 +59,7 @@ namespace Plataforma
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => new HttpClient().GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new ArmazenamentoApp();
 
         public void OpenUriAction(Uri uri)
         {
@@ -90,6 +90,28 @@ namespace Plataforma
 
             protected override void DisableTimer() => _timer?.Dispose();
         }
+    }
+
+    /// <summary>
+    /// The app's private storage (Xamarin.Forms keeps its image cache there): a folder in the
+    /// app's files folder.
+    /// </summary>
+    public class ArmazenamentoApp : IIsolatedStorageFile
+    {
+        private static string Caminho(string path) => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), ".armazenamento", path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Caminho(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Caminho(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Caminho(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Caminho(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+            => Task.FromResult<Stream>(new FileStream(Caminho(path), mode, access, share));
     }
 
     public class InfoDispositivo : DeviceInfo
