@@ -35,12 +35,13 @@ namespace Testes
         public void PausaParaORelogioPlayRetomaEStopPassaPeloInit()
         {
             Cadastrar();
-            Entrada("VerVideoCommand 4", "wait 4", "PauseCommand", "wait 1.5");
+            Entrada("VerVideoCommand 4", "wait 3.5", "PauseCommand");
             var pausado = Player.Posicao;
-            Entrada("wait 1.5");
+            Entrada("wait 1.2");
             Assert.Equal(pausado, Player.Posicao);
 
-            Entrada("PlayCommand", "wait 2");
+            // The shown position follows the player while the controls show (about 10 s).
+            Entrada("PlayCommand", "wait 1.2");
             Assert.True(Player.Posicao > pausado);
 
             var inits = 0;

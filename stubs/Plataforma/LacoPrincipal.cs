@@ -2,6 +2,7 @@
 // BeginInvokeOnMainThread and the awaits of code started on it come back to it.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 
@@ -13,9 +14,22 @@ namespace Plataforma
         private readonly Thread _thread;
         private volatile bool _executando;
         private int _operacoes;
+        private int _requisicoes;
 
         public LacoPrincipal()
         {
+            // HTTP requests under way (the app's own work that runs off this thread).
+            DiagnosticListener.AllListeners.Subscribe(new Observador<DiagnosticListener>(ouvinte =>
+            {
+                if (ouvinte.Name == "HttpHandlerDiagnosticListener")
+                    ouvinte.Subscribe(new Observador<KeyValuePair<string, object>>(evento =>
+                    {
+                        if (evento.Key == "System.Net.Http.HttpRequestOut.Start")
+                            Interlocked.Increment(ref _requisicoes);
+                        else if (evento.Key == "System.Net.Http.HttpRequestOut.Stop")
+                            Interlocked.Decrement(ref _requisicoes);
+                    }));
+            }));
             _thread = new Thread(Rodar) { IsBackground = true, Name = "main" };
             _thread.Start();
         }
@@ -77,8 +91,9 @@ namespace Plataforma
         public void Executar(Action acao) => Executar(() => { acao(); return 0; });
 
         /// <summary>
-        /// Waits until the main thread is idle and no operation has started or ended for a
-        /// while (long-lived ones, such as a player's loop, do not hold it up).
+        /// Waits until the main thread is idle, no HTTP request is under way and no operation has
+        /// started or ended for a while (long-lived ones, such as a player's loop, do not hold it
+        /// up).
         /// </summary>
         public void Esperar(int maximoMs = 15000)
         {
@@ -95,9 +110,26 @@ namespace Plataforma
                     continue;
                 }
                 var quieto = relogio.ElapsedMilliseconds - mudanca;
-                if (_fila.Count == 0 && !_executando && (operacoes == 0 && quieto > 150 || quieto > 1000))
+                if (_fila.Count == 0 && !_executando && _requisicoes == 0 && (operacoes == 0 && quieto > 150 || quieto > 500))
                     return;
             }
+        }
+    }
+
+    internal class Observador<T> : IObserver<T>
+    {
+        private readonly Action<T> _acao;
+
+        public Observador(Action<T> acao) => _acao = acao;
+
+        public void OnNext(T valor) => _acao(valor);
+
+        public void OnError(Exception erro)
+        {
+        }
+
+        public void OnCompleted()
+        {
         }
     }
 }
