@@ -99,18 +99,21 @@ namespace Plataforma
         {
             var relogio = Stopwatch.StartNew();
             var operacoes = _operacoes;
-            var mudanca = relogio.ElapsedMilliseconds;
+            var mudanca = 0L;
+            var atividade = 0L;
             while (relogio.ElapsedMilliseconds < maximoMs)
             {
                 Thread.Sleep(50);
+                var agora = relogio.ElapsedMilliseconds;
                 if (_operacoes != operacoes)
                 {
                     operacoes = _operacoes;
-                    mudanca = relogio.ElapsedMilliseconds;
-                    continue;
+                    mudanca = agora;
                 }
-                var quieto = relogio.ElapsedMilliseconds - mudanca;
-                if (_fila.Count == 0 && !_executando && _requisicoes == 0 && (operacoes == 0 && quieto > 150 || quieto > 500))
+                // A response is still read for a moment after its request ends.
+                if (_fila.Count > 0 || _executando || _requisicoes > 0)
+                    atividade = agora;
+                if (agora - atividade > 150 && (operacoes == 0 || agora - mudanca > 500 && agora - atividade > 300))
                     return;
             }
         }
