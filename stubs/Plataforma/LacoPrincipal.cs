@@ -30,6 +30,9 @@ namespace Plataforma
                             Interlocked.Decrement(ref _requisicoes);
                     }));
             }));
+            // The host's blocking waits (a test runner, Esperar) must not starve the pool the
+            // app's requests run on.
+            ThreadPool.SetMinThreads(16, 16);
             _thread = new Thread(Rodar) { IsBackground = true, Name = "main" };
             _thread.Start();
         }
@@ -84,7 +87,7 @@ namespace Plataforma
             }, null);
             feito.Wait();
             if (erro != null)
-                throw erro;
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(erro).Throw();
             return resultado;
         }
 
