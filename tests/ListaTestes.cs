@@ -64,16 +64,17 @@ namespace Testes
         public void PesquisaPorGrupoOuCanalELimparRestaura()
         {
             Cadastrar();
-            Entrada($"Url={Playlist("busca.m3u", 3, 2)}", "UrlCommand");
+            Entrada($"Url={Playlist("busca.m3u", 3, 7)}", "UrlCommand");
 
+            // Groups longer than a page: the search covers the channels not yet shown.
             Entrada("Canal=g2", "PesquisarCommand");
-            Assert.Equal(new[] { "G2:2" }, Grupos);
+            Assert.Equal(new[] { "G2:7" }, Grupos);
 
-            Entrada("Canal=CANAL 3.1", "PesquisarCommand");
+            Entrada("Canal=CANAL 3.7", "PesquisarCommand");
             Assert.Equal(new[] { "G3:1" }, Grupos);
 
             Entrada("Canal=");
-            Assert.Equal(new[] { "G1:2", "G2:2", "G3:2" }, Grupos);
+            Assert.Equal(new[] { "G1:5", "G2:5", "G3:5" }, Grupos);
         }
 
         [Fact]

@@ -49,6 +49,12 @@ namespace Testes
             Entrada("StopCommand", "PlayCommand", "wait 1.5");
             Assert.Equal(1, inits);
             Assert.True(Player.IsPlaying);
+
+            // A pause or a stop is the user's choice, not a stall: no restart after 11 ticks.
+            Entrada("PauseCommand", "wait 12");
+            Assert.Equal((1, false), (inits, Player.IsPlaying));
+            Entrada("PlayCommand", "StopCommand", "wait 12");
+            Assert.Equal((1, false), (inits, Player.IsPlaying));
             Entrada("back");
         }
 

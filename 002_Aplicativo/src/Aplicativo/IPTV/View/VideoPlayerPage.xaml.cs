@@ -60,7 +60,7 @@ namespace Aplicativo.IPTV.View
             {
                 _vm.Loop();
             }
-            base.OnDisappearing();
+            base.OnAppearing();
         }
 
         /// <summary>

@@ -492,9 +492,10 @@ namespace Aplicativo.IPTV.ViewModels
 
                 await GetListaAPIGetSQLiteSincronizar(Url);
 
-                // Recorded only after a fetch that did not throw, so a failed load can be retried
+                // Recorded only when the fetch saved this URL, so a failed load can be retried
                 // with the same URL.
-                _urlInterna = Url;
+                if (_iptv.Url == Url)
+                    _urlInterna = Url;
 
                 SemUrlIsVisible = false;
             }
@@ -583,9 +584,9 @@ namespace Aplicativo.IPTV.ViewModels
 
         /// <summary>
         /// Takes the next page of groups, then splits each group's channels into horizontal pages.
-        /// Each group starts with only its first page, and its RefreshCommand captures its own
-        /// helper to add further pages on demand. Returns null when there is no helper or no
-        /// further page.
+        /// Each group shown is a copy that starts with only its first page, and its RefreshCommand
+        /// captures its own helper to add further pages on demand. Returns null when there is no
+        /// helper or no further page.
         /// </summary>
         private async Task<List<IPTVModel>> GetNext()
         {
@@ -596,18 +597,19 @@ namespace Aplicativo.IPTV.ViewModels
                 if (lstPart != null)
                 {
                     lst = new List<IPTVModel>();
-                    foreach (var item in lstPart)
+                    foreach (var itemOrigem in lstPart)
                     {
-                        var part = new CachePartitionHelper<M3u>(item.Itens, QuantidadeHorizontal(), 0);
+                        var part = new CachePartitionHelper<M3u>(itemOrigem.Itens, QuantidadeHorizontal(), 0);
 
-                        // The group's Itens is replaced by an empty collection that the helper
-                        // fills, so the helper keeps the full channel list while the view sees
-                        // only the loaded pages.
-                        item.Itens = new ObservableCollection<M3u>();
+                        // The view gets a copy of the group whose Itens the helper fills, so the
+                        // source keeps every channel for the search and the save while the view
+                        // sees only the loaded pages. SourceCurrent holds the copy shown.
+                        var item = new IPTVModel { Id = itemOrigem.Id, Titulo = itemOrigem.Titulo, TipoDataTemplate = itemOrigem.TipoDataTemplate, Itens = new ObservableCollection<M3u>() };
+                        _cachePartitionHelper.SourceCurrent[_cachePartitionHelper.SourceCurrent.IndexOf(itemOrigem)] = item;
 
                         if (!part.AddNext(item.Itens))
                         {
-                            ItemRefresh = -1;
+                            item.ItemRefresh = -1;
                         }
                         else
                         {
@@ -790,15 +792,12 @@ namespace Aplicativo.IPTV.ViewModels
         /// </summary>
         private async void SalvarListaSql()
         {
-            // Each group's channels are taken now, before the paging replaces its Itens with the
-            // first page alone.
-            var lista = ListaApi.Select(a => new IPTVModel { Id = a.Id, Titulo = a.Titulo, Itens = new ObservableCollection<M3u>(a.Itens) }).ToList();
             await Task.Run(async () =>
             {
                 try
                 {
                     _iptvRepository.DeleteAll();
-                    foreach (var item in lista)
+                    foreach (var item in ListaApi)
                     {
                         if (!AtualizarListaSqlite)
                             return;

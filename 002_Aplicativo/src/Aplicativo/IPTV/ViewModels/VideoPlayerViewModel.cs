@@ -11,7 +11,7 @@ namespace Aplicativo.IPTV.ViewModels
     /// <summary>
     /// Drives playback for one M3u item: a once-a-second loop refreshes the shown position, hides
     /// the controls after idle ticks and restarts playback when the player reports it is not
-    /// playing.
+    /// playing and the user has not paused or stopped it.
     /// </summary>
     public class VideoPlayerViewModel : BaseViewModel
     {
@@ -24,6 +24,7 @@ namespace Aplicativo.IPTV.ViewModels
         private bool _isVisibleData;
         private bool _isPlaying;
         private bool _stop ;
+        private bool _pause;
 
         private INavigationService _navigationService;
         private IDialogService _dialogService;
@@ -226,6 +227,8 @@ namespace Aplicativo.IPTV.ViewModels
         private void executePause(object obj)
         {
             Pause?.Invoke();
+
+            _pause = true;
         }
 
         private void executePlay()
@@ -240,6 +243,7 @@ namespace Aplicativo.IPTV.ViewModels
             Play?.Invoke();
 
             _stop = false;
+            _pause = false;
         }
 
         /// <summary>
@@ -349,7 +353,8 @@ namespace Aplicativo.IPTV.ViewModels
 
                         GetIsPlayng?.Invoke();
 
-                        if (!IsPlaying)
+                        // A pause or stop by the user is not a stall, so it never restarts.
+                        if (!IsPlaying && !_stop && !_pause)
                         {
                             // With delay 10 a restart fires on the 11th consecutive call, about
                             // eleven seconds of not playing.
