@@ -59,11 +59,11 @@ namespace Aplicativo.IPTV.View
 							if (resultado != null)
 							{
 								// pegar o atual
-								M3u resultado2 = resultado.Itens.Where(a => a.IsSelected).FirstOrDefault();
+								M3u canalSelecionado = resultado.Itens.Where(a => a.IsSelected).FirstOrDefault();
 
-								if (resultado2 != null)
+								if (canalSelecionado != null)
 								{
-									MainViewModel.VerVideoCommand?.Execute(resultado2);
+									MainViewModel.VerVideoCommand?.Execute(canalSelecionado);
 								}
 							}
 							break;

@@ -1,5 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using IPTV.Componente;
@@ -13,14 +12,11 @@ namespace Aplicativo.IPTV.View
         private SearchBar searchBar;
         private CollectionView collectionView;
 
-        [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent()
         {
             page = this;
             collectionView = new CollectionView();
             searchBar = new SearchBar();
-            var iTV = collectionView;
-            var search = searchBar;
             var recursosApp = Application.Current.Resources;
 
             #region 1-Style
@@ -30,12 +26,9 @@ namespace Aplicativo.IPTV.View
             page.Resources.Add("BorderColorSelected", Color.FromRgb(230, 138, 0));
             page.Resources.Add("BorderColorGrupo", Color.FromRgb(81, 116, 148));
             page.Resources.Add("CorFundo", Color.FromRgb(72, 103, 132));
-            var ImagemImageConverter = new Base.Converters.ImagemConverter();
-            page.Resources.Add("ImagemConverter", ImagemImageConverter);
-            var ImagemImageUriConverter = new Base.Converters.ImagemUriConverter();
-            page.Resources.Add("ImagemUriConverter", ImagemImageUriConverter);
-            var ImagemImageSourceConverter = new Base.Converters.ImageSourceConverter();
-            page.Resources.Add("ImageSourceConverter", ImagemImageSourceConverter);
+            page.Resources.Add("ImagemConverter", new Base.Converters.ImagemConverter());
+            page.Resources.Add("ImagemUriConverter", new Base.Converters.ImagemUriConverter());
+            page.Resources.Add("ImageSourceConverter", new Base.Converters.ImageSourceConverter());
             var inverterConverter = new Base.Converters.NegateBooleanConverter();
             page.Resources.Add("Inverter", inverterConverter);
 
@@ -110,22 +103,22 @@ namespace Aplicativo.IPTV.View
             var stackIptv = new StackLayout();
             stackIptv.SetValue(StackLayout.SpacingProperty, 0d);
 
-            iTV.SetValue(StructuredItemsView.ItemSizingStrategyProperty, ItemSizingStrategy.MeasureAllItems);
-            iTV.ItemTemplate = listaSelector;
-            iTV.SetBinding(ItemsView.ItemsSourceProperty, "Lista");
-            iTV.SetBinding(ItemsView.RemainingItemsThresholdProperty, "ItemRefresh");
-            iTV.SetBinding(ItemsView.RemainingItemsThresholdReachedCommandProperty, "RefreshCommand");
+            collectionView.SetValue(StructuredItemsView.ItemSizingStrategyProperty, ItemSizingStrategy.MeasureAllItems);
+            collectionView.ItemTemplate = listaSelector;
+            collectionView.SetBinding(ItemsView.ItemsSourceProperty, "Lista");
+            collectionView.SetBinding(ItemsView.RemainingItemsThresholdProperty, "ItemRefresh");
+            collectionView.SetBinding(ItemsView.RemainingItemsThresholdReachedCommandProperty, "RefreshCommand");
 
-            iTV.SelectionMode = SelectionMode.None;
-            iTV.VerticalOptions = LayoutOptions.StartAndExpand;
-            iTV.VerticalScrollBarVisibility = ScrollBarVisibility.Never;
+            collectionView.SelectionMode = SelectionMode.None;
+            collectionView.VerticalOptions = LayoutOptions.StartAndExpand;
+            collectionView.VerticalScrollBarVisibility = ScrollBarVisibility.Never;
 
-            var caroListGridLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1, VerticalItemSpacing = 4 };
-            iTV.SetValue(StructuredItemsView.ItemsLayoutProperty, caroListGridLayout);
-            var teste = new Base.Behaviors.CollectionViewScrollBehavior();
-            teste.SetBinding(Base.Behaviors.CollectionViewScrollBehavior.PositionProperty, new Binding { Path = "Posicao" });
-            iTV.Behaviors.Add(teste);
-            stackIptv.Children.Add(iTV);
+            var layoutLista = new GridItemsLayout(ItemsLayoutOrientation.Vertical) { Span = 1, VerticalItemSpacing = 4 };
+            collectionView.SetValue(StructuredItemsView.ItemsLayoutProperty, layoutLista);
+            var rolagem = new Base.Behaviors.CollectionViewScrollBehavior();
+            rolagem.SetBinding(Base.Behaviors.CollectionViewScrollBehavior.PositionProperty, new Binding { Path = "Posicao" });
+            collectionView.Behaviors.Add(rolagem);
+            stackIptv.Children.Add(collectionView);
 
             var ActivityIndicator = new ActivityIndicator
             {
@@ -171,10 +164,10 @@ namespace Aplicativo.IPTV.View
             };
 
 
-            var TapGerenciadorSenha = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-            layoutOuter.GestureRecognizers.Add(TapGerenciadorSenha);
+            var tapPopup = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+            layoutOuter.GestureRecognizers.Add(tapPopup);
 
-            var sair = new Label
+            var tituloUrl = new Label
             {
                 Margin = new Thickness(0, 0, 0, -5),
                 VerticalOptions = LayoutOptions.Center,
@@ -183,13 +176,13 @@ namespace Aplicativo.IPTV.View
                 FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                 HorizontalOptions = LayoutOptions.Start,
             };
-            sair.SetBinding(Label.TextProperty, new Binding { Path = "UrlIptv", Source = Aplicativo.IPTV.Tradutor.TradutorModel.Current, Mode = BindingMode.Default });
+            tituloUrl.SetBinding(Label.TextProperty, new Binding { Path = "UrlIptv", Source = Aplicativo.IPTV.Tradutor.TradutorModel.Current, Mode = BindingMode.Default });
 
-            layoutOuter.Children.Add(sair, 0, 0);
+            layoutOuter.Children.Add(tituloUrl, 0, 0);
 
-            var acessar_whatsApp_separator = new BoxView { BackgroundColor = (Color)recursosApp["CorPrincipal"], HeightRequest = 1, HorizontalOptions = LayoutOptions.FillAndExpand, };
-            acessar_whatsApp_separator.SetValue(Grid.RowProperty, 1);
-            layoutOuter.Children.Add(acessar_whatsApp_separator, 0, 1);
+            var separador = new BoxView { BackgroundColor = (Color)recursosApp["CorPrincipal"], HeightRequest = 1, HorizontalOptions = LayoutOptions.FillAndExpand, };
+            separador.SetValue(Grid.RowProperty, 1);
+            layoutOuter.Children.Add(separador, 0, 1);
 
             var stack = new StackLayout
             {
@@ -260,12 +253,12 @@ namespace Aplicativo.IPTV.View
 
             TituloPassos.SetValue(Grid.RowProperty, 0);
             TituloPassos.SetValue(Xamarin.Forms.View.MarginProperty, new Thickness(0, 0, 0, 10));
-            var fs = new FormattedString();
-            fs.Spans.Add(SpanTraduzido("TituloPasso1"));
-            fs.Spans.Add(new Span { Text = " " });
-            fs.Spans.Add(SpanTraduzido("TituloPasso2"));
+            var tituloFormatado = new FormattedString();
+            tituloFormatado.Spans.Add(SpanTraduzido("TituloPasso1"));
+            tituloFormatado.Spans.Add(new Span { Text = " " });
+            tituloFormatado.Spans.Add(SpanTraduzido("TituloPasso2"));
 
-            TituloPassos.FormattedText = fs;
+            TituloPassos.FormattedText = tituloFormatado;
             passosStack.Children.Add(TituloPassos);
 
             var Texto = new Label
@@ -286,18 +279,18 @@ namespace Aplicativo.IPTV.View
                 TextColor = (Color)page.Resources["TextColorTextoPopUp"],
                 LineBreakMode = LineBreakMode.WordWrap,
             };
-            var fs2 = new FormattedString();
-            fs2.Spans.Add(new Span { Text = "1.  ", FontAttributes = FontAttributes.Bold });
-            fs2.Spans.Add(SpanTraduzido("Passo1"));
-            fs2.Spans.Add(new Span { Text = Environment.NewLine });
-            fs2.Spans.Add(new Span { Text = Environment.NewLine });
-            fs2.Spans.Add(new Span { Text = "2.  ", FontAttributes = FontAttributes.Bold });
-            fs2.Spans.Add(SpanTraduzido("Passo3"));
-            fs2.Spans.Add(new Span { Text = Environment.NewLine });
-            fs2.Spans.Add(new Span { Text = Environment.NewLine });
-            fs2.Spans.Add(new Span { Text = "3.  ", FontAttributes = FontAttributes.Bold });
-            fs2.Spans.Add(SpanTraduzido("Passo4"));
-            Detalhes.FormattedText = fs2;
+            var passosFormatados = new FormattedString();
+            passosFormatados.Spans.Add(new Span { Text = "1.  ", FontAttributes = FontAttributes.Bold });
+            passosFormatados.Spans.Add(SpanTraduzido("Passo1"));
+            passosFormatados.Spans.Add(new Span { Text = Environment.NewLine });
+            passosFormatados.Spans.Add(new Span { Text = Environment.NewLine });
+            passosFormatados.Spans.Add(new Span { Text = "2.  ", FontAttributes = FontAttributes.Bold });
+            passosFormatados.Spans.Add(SpanTraduzido("Passo3"));
+            passosFormatados.Spans.Add(new Span { Text = Environment.NewLine });
+            passosFormatados.Spans.Add(new Span { Text = Environment.NewLine });
+            passosFormatados.Spans.Add(new Span { Text = "3.  ", FontAttributes = FontAttributes.Bold });
+            passosFormatados.Spans.Add(SpanTraduzido("Passo4"));
+            Detalhes.FormattedText = passosFormatados;
 
             Detalhes.SetValue(Grid.RowProperty, 2);
             passosStack.Children.Add(Detalhes);
@@ -324,25 +317,25 @@ namespace Aplicativo.IPTV.View
             page.Content = conteudo;
             #endregion
             #region Localizar
-            search.Margin = new Thickness(0, 0, 5, 0);
-            search.BackgroundColor = Color.Transparent;
-            search.CancelButtonColor = Color.White;
-            search.SetBinding(SearchBar.PlaceholderProperty, new Binding { Path = "PesquisarCanais", Source = Aplicativo.IPTV.Tradutor.TradutorModel.Current, Mode = BindingMode.Default });
-            search.PlaceholderColor = Color.White;
-            search.SetBinding(SearchBar.SearchCommandProperty, "PesquisarCommand");
-            search.SetBinding(SearchBar.SearchCommandParameterProperty, new Binding { Path = "Text", Source = search });
+            searchBar.Margin = new Thickness(0, 0, 5, 0);
+            searchBar.BackgroundColor = Color.Transparent;
+            searchBar.CancelButtonColor = Color.White;
+            searchBar.SetBinding(SearchBar.PlaceholderProperty, new Binding { Path = "PesquisarCanais", Source = Aplicativo.IPTV.Tradutor.TradutorModel.Current, Mode = BindingMode.Default });
+            searchBar.PlaceholderColor = Color.White;
+            searchBar.SetBinding(SearchBar.SearchCommandProperty, "PesquisarCommand");
+            searchBar.SetBinding(SearchBar.SearchCommandParameterProperty, new Binding { Path = "Text", Source = searchBar });
 
-            search.Style = (Style)recursosApp["SearchBarStyle"];
-            search.SetBinding(SearchBar.TextProperty, "Canal");
-            search.TextColor = Color.White;
-            NavigationPage.SetTitleView(page, search);
+            searchBar.Style = (Style)recursosApp["SearchBarStyle"];
+            searchBar.SetBinding(SearchBar.TextProperty, "Canal");
+            searchBar.TextColor = Color.White;
+            NavigationPage.SetTitleView(page, searchBar);
             #endregion
             #region OpcoesMenu
-            var TresPontinhos = new ToolbarItem();
-            TresPontinhos.SetBinding(ToolbarItem.CommandProperty, "MostrarUrlCommand");
-            TresPontinhos.Order = ToolbarItemOrder.Secondary;
-            TresPontinhos.SetBinding(ToolbarItem.TextProperty, new Binding { Path = "UrlIptv", Source = Aplicativo.IPTV.Tradutor.TradutorModel.Current, Mode = BindingMode.Default });
-            page.ToolbarItems.Add(TresPontinhos);
+            var urlMenu = new ToolbarItem();
+            urlMenu.SetBinding(ToolbarItem.CommandProperty, "MostrarUrlCommand");
+            urlMenu.Order = ToolbarItemOrder.Secondary;
+            urlMenu.SetBinding(ToolbarItem.TextProperty, new Binding { Path = "UrlIptv", Source = Aplicativo.IPTV.Tradutor.TradutorModel.Current, Mode = BindingMode.Default });
+            page.ToolbarItems.Add(urlMenu);
             
             var Sincronizar = new ToolbarItem();
             Sincronizar.SetBinding(ToolbarItem.CommandProperty, "SincronizarCommand");
