@@ -106,7 +106,7 @@ namespace Testes
             Assert.Equal(new[] { 4, 1 }, primeiro.Itens.Select(c => c.Id));
 
             Entrada("VerVideoCommand 4", "back");
-            var canal = new Aplicativo.Repository.IPTV.IPTVRepository().FindFindContinueAssitindo().First(c => c.Id == 4);
+            var canal = new Aplicativo.Repository.IPTV.IPTVRepository().FindCanaisContinueAssitindo().First(c => c.Id == 4);
             Assert.Equal(RenderizadorVideo.DuracaoPadrao, canal.Duracao);
         }
 

@@ -13,7 +13,7 @@ namespace Testes
     {
         private static VideoPlayerViewModel Player => Na(() => (VideoPlayerViewModel)Anfitriao.PaginaAtual.BindingContext);
 
-        private static Aplicativo.IPTV.Models.M3u Salvo(int id) => new IPTVRepository().FindFindContinueAssitindo().First(c => c.Id == id);
+        private static Aplicativo.IPTV.Models.M3u Salvo(int id) => new IPTVRepository().FindCanaisContinueAssitindo().First(c => c.Id == id);
 
         [Fact]
         public void AbrirCanalContaAVistaMostraOCanalETocaDepoisDe3s()

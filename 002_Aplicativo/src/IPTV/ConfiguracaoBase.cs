@@ -47,16 +47,16 @@ namespace IPTV
             UsuarioModel = _usuarioRepository.FirstOrDefault();
             ConfiguracaoModel = _configuracaoRepository.FirstOrDefault();
 
-            var vm = Base.BaseApp.IoC.Resolve<INavigationService>();
+            var navigationService = Base.BaseApp.IoC.Resolve<INavigationService>();
 
             // A stored user skips the login page.
             if (UsuarioModel != null)
             {
-                vm.PushMain<MainViewModel>();
+                navigationService.PushMain<MainViewModel>();
                 return;
             }
 
-            vm.PushMain<LoginViewModel>();
+            navigationService.PushMain<LoginViewModel>();
         }
 
         public void RegisterTypes()

@@ -75,8 +75,7 @@ namespace IPTV.Componente
         public double Progresso
         {
             get => (double)GetValue(ProgressoProperty);
-            // The cast to double is redundant, since value is already a double.
-            set => SetValue(ProgressoProperty, (double)value);
+            set => SetValue(ProgressoProperty, value);
         }
 
         public static readonly BindableProperty IsPlayingProperty = BindableProperty.Create(

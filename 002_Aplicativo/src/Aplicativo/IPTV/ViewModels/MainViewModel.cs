@@ -67,8 +67,7 @@ namespace Aplicativo.IPTV.ViewModels
                     }
                 }
 
-                var newList = new ObservableCollection<IPTVModel>(lst);
-                return newList;
+                return new ObservableCollection<IPTVModel>(lst);
             }
             return new ObservableCollection<IPTVModel>();
         }
@@ -407,9 +406,9 @@ namespace Aplicativo.IPTV.ViewModels
                 var lst = new List<M3u>();
                 if (itemOrigem.Itens != null)
                 {
-                    foreach (var item2 in itemOrigem.Itens)
+                    foreach (var canal in itemOrigem.Itens)
                     {
-                        lst.Add(item2);
+                        lst.Add(canal);
                     }
 
                     item.Itens = new ObservableCollection<M3u>(lst);

@@ -31,13 +31,13 @@ namespace Aplicativo.Repository.IPTV
                 try
                 {
                     // A limit of zero or less means no LIMIT clause, so every category is loaded.
-                    var l = limit > 0 ? string.Format(" LIMIT {0}", limit) : string.Empty;
+                    var clausulaLimit = limit > 0 ? string.Format(" LIMIT {0}", limit) : string.Empty;
 
-                    lst = Conn.Query<IPTVModel>("SELECT * FROM IPTV" + l);
+                    lst = Conn.Query<IPTVModel>("SELECT * FROM IPTV" + clausulaLimit);
 
                     if (lst != null)
                     {
-                        if (lst != null && lst.Count > 0)
+                        if (lst.Count > 0)
                         {
                             foreach (var item in lst)
                             {
@@ -67,7 +67,7 @@ namespace Aplicativo.Repository.IPTV
 
         public IPTVModel FindContinueAssitindo()
         {
-            var canais = FindFindContinueAssitindo();
+            var canais = FindCanaisContinueAssitindo();
             if (canais != null)
             {
                 return FindContinueAssitindoInternal(canais);
@@ -75,7 +75,7 @@ namespace Aplicativo.Repository.IPTV
             return null;
         }
 
-        public List<M3u> FindFindContinueAssitindo()
+        public List<M3u> FindCanaisContinueAssitindo()
         {
             List<M3u> canais = null;
             try
@@ -104,7 +104,7 @@ namespace Aplicativo.Repository.IPTV
                 {
                     // Take keeps the highest counts because the list arrives sorted descending; on
                     // a phone with 8 watched channels, 5 remain, on a tablet or TV all 8.
-                    if (canais.ToList().Count > Quantidade)
+                    if (canais.Count > Quantidade)
                     {
                         canais = canais.Take(Quantidade).ToList();
                     }
@@ -116,7 +116,7 @@ namespace Aplicativo.Repository.IPTV
                     {
                         // Copies are made so setting ContinueAssistindo to true marks only this
                         // row, not the category lists built from the same data.
-                        M3u c = new M3u()
+                        M3u copia = new M3u()
                         {
                             Grupo = item.Grupo,
                             Id = item.Id,
@@ -133,7 +133,7 @@ namespace Aplicativo.Repository.IPTV
                             Duracao = item.Duracao,
                             ContinueAssistindo = true
                         };
-                        newcanais.Add(c);
+                        newcanais.Add(copia);
                     }
 
                     return new IPTVModel()
@@ -156,7 +156,7 @@ namespace Aplicativo.Repository.IPTV
         /// Row size: 10 channels on tablet or TV, 5 on phone; the idiom is read once when the
         /// repository is created.
         /// </summary>
-        private int Quantidade => tablet == true ? 10 : 5;
+        private int Quantidade => tablet ? 10 : 5;
 
         public void Update(IPTVModel item)
         {
